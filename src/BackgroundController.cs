@@ -52,10 +52,12 @@ public class BackgroundController : MonoBehaviour
 
     public void stop()
     {
+        StopCoroutine(spawning);
     }
 
     public void start()
     {
+        spawning = StartCoroutine(spawner());
     }
 
     public void spawnBackground()

@@ -59,9 +59,7 @@ public class StartValues : MonoBehaviour
 
         if (transform.position.y <= velocityHeight && !velChange)       //VELOCITY CHANGE
         {
-            // Sets gravChange, not velChange, so this block runs every frame below velocityHeight;
-            // clearing the extras makes the repeats add nothing.
-            gravChange = true;
+            velChange = true;
 
             rigidbody.velocity += additionalVelocity;
             rigidbody.angularVelocity += additionalAngular;
