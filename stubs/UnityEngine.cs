@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
+            ((GameObject)target).kept = true;
         }
 
         // Copies a GameObject's whole subtree as a new root and wakes its active scripts at once.
