@@ -118,9 +118,8 @@ public class BackgroundController : MonoBehaviour
         {
             spawnBackground();
 
-            // 12 units at 1.34 * 1.5 units per second take about 6 seconds, so this 18 second wait
-            // is not tied to tile height.
-            yield return new WaitForSeconds(12 * 1.5f);
+            // The next tile is due once the stack has scrolled one 12-unit tile, about 6 seconds.
+            yield return new WaitForSeconds(12 / (speed * 1.5f));
         }
         
     }

@@ -38,13 +38,12 @@ public class Spawner : MonoBehaviour
     void Awake()
     {
         instance = this;
-        // Holds 25 levels with 2 colours each; out-of-range writes below throw and are skipped
-        // inside the try.
+        // Holds 25 levels with 2 colours each.
         colors = new Color[25,2];
         // Indices start at 1, so levels[0] gets no colour here.
         for (int i = 1; i <= EvnelorUtils.colors.Length; i++)
         {
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < 2; j++)
             {
                 try
                 {

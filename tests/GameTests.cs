@@ -106,8 +106,8 @@ public class GameTests
         Assert.Equal(EvnelorUtils.Color(243, 207, 212), first.Find("Grad").GetComponent<SpriteRenderer>().color);
         run("wait 15");
         Transform tiles = BackgroundController.instance.transform;
-        Assert.Equal(1, tiles.childCount);
-        Assert.Equal(24.83f, tiles.GetChild(0).localPosition.y, 3);
+        Assert.Equal(3, tiles.childCount);
+        Assert.Equal(48.83f, tiles.GetChild(2).localPosition.y, 3);
         Assert.True(first == null);
     }
 
