@@ -36,7 +36,7 @@ public class GameUIController : MonoBehaviour
         // Creates the analytics object if none exists, because LogScreen below needs its instance.
         if (GoogleAnalyticsScript.instance == null)
         {
-            ((GameObject)Instantiate(gav4prefab)).name = "GoogleAnalytics";
+            Instantiate(gav4prefab).name = "GoogleAnalytics";
         }
         QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 100;

@@ -26,7 +26,7 @@ public class IphoneXScaler : MonoBehaviour
     void scaleScreen()
     {
         float scaledWidth = 750.0f / 1334; //control mobile desired ratio with your intended height
-        float currentratio = (float)Screen.width / (float)Screen.height;
+        float currentratio = (float)Screen.width / Screen.height;
         top = transform.Find("TopContainer").gameObject;
         if (currentratio < scaledWidth)
         {

@@ -47,9 +47,7 @@ public class Spawner : MonoBehaviour
             {
                 try
                 {
-                    Color temp = colors[i, j];
-                    temp = EvnelorUtils.HexToColor(EvnelorUtils.colors[i-1]);
-                    colors[i, j] = temp;
+                    colors[i, j] = EvnelorUtils.HexToColor(EvnelorUtils.colors[i-1]);
                 }
                 catch (System.Exception)
                 {
