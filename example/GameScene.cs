@@ -161,7 +161,7 @@ public static class GameScene
         GameObject back = sprite("LevelBack", level);
         sprite("Grad", back);
         back.AddComponent<Rigidbody2D>().gravityScale = 0;
-        back.GetComponent<Rigidbody2D>().velocity = Vector2.down * 1.34f * 1.5f;
+        back.GetComponent<Rigidbody2D>().velocity = Vector2.down * BackgroundController.speed * 1.5f;
         back.AddComponent<Destroyer>();
         for (int k = 0; k < 3; k++)
         {
@@ -171,7 +171,7 @@ public static class GameScene
             block.AddComponent<Rigidbody2D>().gravityScale = 0;
             block.AddComponent<Destroyer>();
             StartValues values = block.AddComponent<StartValues>();
-            values.velocity = Vector3.down * 1.34f;
+            values.velocity = Vector3.down * BackgroundController.speed;
             values.velocityHeight = 4;
             values.additionalVelocity = new Vector2(k - 1, 0);
             values.gravityHeight = 0;

@@ -31,14 +31,14 @@ public class Level9 : MonoBehaviour
         temp.transform.position = transform.position + Vector3.right * Random.Range(-5f, 5f)+Vector3.down*5;
         temp.name = transform.name;
         Rigidbody2D rigidbody = temp.transform.GetComponent<Rigidbody2D>();
-        // Speed is 1.34 * 1.5, matching the background scroll; it is set again after 0.1 seconds
+        // Speed is the background scroll speed times 1.5; it is set again after 0.1 seconds
         // in case the body changed it.
-        rigidbody.velocity = Vector2.down * 1.34f * 1.5f;
+        rigidbody.velocity = Vector2.down * BackgroundController.speed * 1.5f;
 
 
         yield return new WaitForSeconds(0.1f);
 
-        rigidbody.velocity = Vector2.down * 1.34f * 1.5f;
+        rigidbody.velocity = Vector2.down * BackgroundController.speed * 1.5f;
 
         rigidbody.angularVelocity = Random.Range(-600f, 600f);
         yield return new WaitForSeconds(0.6f);
