@@ -11,7 +11,7 @@ public static class EvnelorUtils
     /// <summary>
     /// Unity's default physics step, put back after the slow motion of a crash.
     /// </summary>
-    public static float defaultTimescale = 0.02f;
+    public static float defaultFixedDeltaTime = 0.02f;
 
     /// <summary>
     /// Background colour of each level after level 0, so entry 0 is level 1.

@@ -58,7 +58,7 @@ public class GameController : MonoBehaviour
         }
         startClick = true;
         running = false;
-        Time.fixedDeltaTime = EvnelorUtils.defaultTimescale;
+        Time.fixedDeltaTime = EvnelorUtils.defaultFixedDeltaTime;
         // Runs the game 20% faster than real time; a crash and the continue screen change this
         // again.
         Time.timeScale = 1.2f;

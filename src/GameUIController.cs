@@ -151,7 +151,7 @@ public class GameUIController : MonoBehaviour
     public void openContiune()
     {
         contiune.SetActive(true);
-        Time.fixedDeltaTime = EvnelorUtils.defaultTimescale;
+        Time.fixedDeltaTime = EvnelorUtils.defaultFixedDeltaTime;
         // Almost freezes play while the continue screen is open instead of pausing fully.
         Time.timeScale = 0.001f;
         // Both spawner and background must be stopped; running = false also stops

@@ -25,17 +25,17 @@ public class IphoneXScaler : MonoBehaviour
 
     void scaleScreen()
     {
-        float scaledWidth = 750.0f / 1334; //control mobile desired ratio with your intended height
+        float desiredRatio = 750.0f / 1334; //control mobile desired ratio with your intended height
         float currentratio = (float)Screen.width / Screen.height;
         top = transform.Find("TopContainer").gameObject;
-        if (currentratio < scaledWidth)
+        if (currentratio < desiredRatio)
         {
             // Applied only on narrow screens, once in Awake, so the top bar is lowered exactly 70
             // units.
             top.transform.localPosition += Vector3.down * 70f;
             // Ratio below 750/1334 means narrower than the layout; scale shrinks proportionally,
             // e.g. a 1125x2436 screen gives 0.462/0.562 ≈ 0.82.
-            scale = currentratio / scaledWidth;
+            scale = currentratio / desiredRatio;
             for (int i = 0; i < transform.childCount; i++)
             {
                 GameObject t = transform.GetChild(i).gameObject;
