@@ -50,7 +50,7 @@ public class GameTests
 
     static string label(GameObject panel, string path) => panel.transform.Find(path).GetComponent<Text>().text;
 
-    // Jobs
+    // What the player does
 
     [Fact]
     public void OpensOnTheMenuSizedToTheScreen()
@@ -205,7 +205,7 @@ public class GameTests
         Assert.Equal(1125f / 2436 / (750f / 1334), scaler.transform.GetChild(1).localScale.x, 3);
     }
 
-    // Rules the jobs rest on
+    // Rules the game rests on
 
     [Fact]
     public void NextLevelNeverRepeatsUntilAllAreDone()
